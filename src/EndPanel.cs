@@ -106,7 +106,7 @@ public class EndPanel : MonoBehaviour
         watchAdBtn2.transform.localPosition = initPosArr[5] + Vector3.down * 500;
         continueBtn.transform.localPosition = initPosArr[3] + Vector3.down * 300;
         coinTrans.transform.localPosition = initPosArr[4] + Vector3.up * 120;
-        SmallPanels.Instance.ShowPanel(SmallPanels.PanelType.ResultPanel);
+        SmallPanels.Instance.ShowPanel((int)SmallPanels.PanelType.ResultPanel);
         Util.DoTweenHandle(mITweenType.MoveTo, Ease.OutBack, 0.3f, initPosArr[1], rankBtn.gameObject);
         Util.DoTweenHandle(mITweenType.MoveTo, Ease.OutBack, 0.3f, initPosArr[4], coinTrans.gameObject);
     }
@@ -237,7 +237,7 @@ public class EndPanel : MonoBehaviour
         {
             yield return new WaitForSeconds(0.3f);
             SmallPanels.Instance.HideLeftInPanel();
-            SmallPanels.Instance.ShowPanelLeftIn(SmallPanels.PanelType.BonusPanel);
+            SmallPanels.Instance.ShowPanelLeftIn((int)SmallPanels.PanelType.BonusPanel);
             SmallPanels.Instance.transform.Find("BonusPanel").GetComponent<BonusCtrl>().ShowReward(() => {
                 // The leftover after reaching the target is value - (target - total), counted from
                 // an empty bar.

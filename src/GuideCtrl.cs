@@ -161,7 +161,7 @@ public class GuideCtrl : MonoBehaviour
             yield return new WaitForSeconds(2);
             GlobalData.Instance.SetGuide(true);
             GameEventMgr.TriggerOnGameInit();
-            PanelMgr.Instance.ShowSwitchPanelMask();
+            PanelMgr.Instance.ShowSwitchPanelMask(() => PanelMgr.Instance.ShowMainPanel());
             // Deactivating stops this object's coroutines, but this run continues until the next
             // yield, so the line below still executes.
             gameObject.SetActive(false);

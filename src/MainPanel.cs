@@ -1,6 +1,7 @@
 using DG.Tweening;
 using DG.Tweening.Plugins;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Main menu: slides the coin bar and four buttons in and out, and picks which side panel to show

@@ -79,7 +79,7 @@ public class PostBase : MonoBehaviour
         Util.DoTweenHandle(mITweenType.ScaleTo, Ease.OutCubic, 0.1f, new Vector3(initScale + changeScale, initScale + changeScale, 1), gameObject, true, 0f, false, ToSmall);
         // Sound is picked by theme, then by type. Coin types get no theme sound here; they only
         // get the coin sound below.
-        if (theme == Theme.Grassland)
+        if (theme == Theme.Grass)
         {
             if (type == PostType.Basic)
             {

@@ -1,6 +1,7 @@
 using DG.Tweening;
 using DG.Tweening.Plugins;
 using UnityEngine;
+using UnityEngine.UI;
 
 
 public class PrizeItem : MonoBehaviour {

@@ -1,0 +1,5 @@
+public enum mITweenType
+{
+    MoveTo,
+    ScaleTo
+}
