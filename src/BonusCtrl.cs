@@ -45,6 +45,7 @@ public class BonusCtrl : MonoBehaviour {
 
 		foreach (Button btn in itemBtns) {
 			GameObject go = btn.gameObject;
+			btn.onClick.AddListener (() => ItemBtnClick (go));
 		}
 
 		Localization ();

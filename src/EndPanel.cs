@@ -42,6 +42,10 @@ public class EndPanel : MonoBehaviour
         watchAdBtn1 = transform.Find("WatchADBtn1").GetComponent<Button>();
         watchAdBtn2 = transform.Find("WatchADBtn2").GetComponent<Button>();
         continueBtn = transform.Find("ContinueBtn").GetComponent<Button>();
+        rankBtn.onClick.AddListener(RankBtnClick);
+        watchAdBtn1.onClick.AddListener(WatchADBtn1Click);
+        watchAdBtn2.onClick.AddListener(WatchADBtn2Click);
+        continueBtn.onClick.AddListener(ContinueBtnClick);
         scoreText = resultContain.Find("ScoreText").GetComponent<Text>();
 
         progressText = resultContain.Find("ProgressText").GetComponent<Text>();
@@ -131,6 +135,7 @@ public class EndPanel : MonoBehaviour
     void WatchADBtn1Click()
     {
         Debug.Log("WatchADBtnClick");
+        GameObject.Find("TJSDK").GetComponent<AdsBase>().ShowIncent(WatchADBtn1ClickCallBack);
     }
 
     void WatchADBtn1ClickCallBack(bool complete)
@@ -146,6 +151,7 @@ public class EndPanel : MonoBehaviour
     void WatchADBtn2Click()
     {
         Debug.Log("WatchADBtnClick");
+        GameObject.Find("TJSDK").GetComponent<AdsBase>().ShowIncent(WatchADBtn2ClickCallBack);
     }
 
     void WatchADBtn2ClickCallBack(bool complete)

@@ -22,6 +22,7 @@ public class GetCoinCtrl : MonoBehaviour
 
     private void Awake()
     {
+        getBtn.onClick.AddListener(GetBtnClick);
         Localization();
         GameEventMgr.Localization += Localization;
     }

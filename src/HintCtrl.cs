@@ -3,8 +3,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 
 /// <summary>
-/// Hint dialog that either closes or leads to the shop. The two click handlers are private, so they
-/// have to be wired from outside this code.
+/// Hint dialog that either closes or leads to the shop.
 /// </summary>
 public class HintCtrl : MonoBehaviour
 {
@@ -18,6 +17,8 @@ public class HintCtrl : MonoBehaviour
     {
         continueBtn = transform.Find("Continue/Button").GetComponent<Button>();
         shopBtn = transform.Find("Shop/Button").GetComponent<Button>();
+        continueBtn.onClick.AddListener(ContinueBtnClick);
+        shopBtn.onClick.AddListener(ShopBtnClick);
 
         titleText = transform.Find("Title").GetComponent<Text>();
         contentText = transform.Find("ContentText").GetComponent<Text>();

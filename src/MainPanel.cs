@@ -31,6 +31,10 @@ public class MainPanel : PanelBase
 		playBtn = transform.Find ("PlayBtn").GetComponent<Button> ();
 		changeBtn = transform.Find ("ChangeBtn").GetComponent<Button> ();
 		shopBtn = transform.Find ("ShopBtn").GetComponent<Button> ();
+		setBtn.onClick.AddListener (SetBtnClick);
+		playBtn.onClick.AddListener (PlayBtnClick);
+		changeBtn.onClick.AddListener (ChangeBtnClick);
+		shopBtn.onClick.AddListener (ShopBtnClick);
 
 		// These are the rest positions, read before any tween moves the widgets; both ShowPanel
 		// and HidePanel offset from them.

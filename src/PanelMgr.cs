@@ -147,7 +147,7 @@ public class PanelMgr : MonoBehaviour
         {
             shopPanel.HidePanel();
             MapManger.Instance.transform.parent.gameObject.SetActive(true);
-            ShowSwitchPanelMask();
+            ShowSwitchPanelMask(() => ShowMainPanel());
         }
     }
 
@@ -162,7 +162,7 @@ public class PanelMgr : MonoBehaviour
         {
             settingPanel.HidePanel();
             MapManger.Instance.transform.parent.gameObject.SetActive(true);
-            ShowSwitchPanelMask();
+            ShowSwitchPanelMask(() => ShowMainPanel());
         }
     }
 
@@ -183,7 +183,7 @@ public class PanelMgr : MonoBehaviour
             SoundMgr.Instance.PlayMusic2("sfx_ocean_loop_v01");
             prizePanel.HidePanel();
             MapManger.Instance.transform.parent.gameObject.SetActive(true);
-            ShowSwitchPanelMask();
+            ShowSwitchPanelMask(() => ShowMainPanel());
         }
     }
 
@@ -198,7 +198,7 @@ public class PanelMgr : MonoBehaviour
         {
             skinPanel.HidePanel();
             MapManger.Instance.transform.parent.gameObject.SetActive(true);
-            ShowSwitchPanelMask();
+            ShowSwitchPanelMask(() => ShowMainPanel());
         }
     }
 

@@ -52,6 +52,7 @@ public class PrizeCtrl : MonoBehaviour
             prizeImages[i] = transform.Find("Content/Item_" + i).GetComponent<ItemAni>();
         }
         checkBtn = transform.Find("PrizeBtn").GetComponent<Button>();
+        checkBtn.onClick.AddListener(CheckBtnClick);
 
         Localization();
         GameEventMgr.Localization += Localization;
@@ -181,8 +182,11 @@ public class PrizeCtrl : MonoBehaviour
                 PanelMgr.Instance.ShowPrizePanel(true);
             });
         }
+        else
+        {
+            SmallPanels.Instance.ShowHintPanel();
+        }
     }
-
 
     public void CoinBtnClick()
     {

@@ -18,6 +18,7 @@ public class PrizeItem : MonoBehaviour {
 	private void Awake()
 	{
 		btn = GetComponent<Button>();
+		btn.onClick.AddListener(BtnClick);
 
 		BG = transform.Find("BG").GetComponent<UnityEngine.UI.Image>();
 		skinSprite = transform.Find("Sprite").GetComponent<UnityEngine.UI.Image>();

@@ -39,6 +39,7 @@ public class PrizePanel : PanelBase
         getPostImage = getPanel.Find("SkinItem/Post").GetComponent<Image>();
         getSkinText = getPanel.Find("NameText").GetComponent<Text>();
         getContinueBtn = getPanel.Find("Continue").GetComponent<Button>();
+        getContinueBtn.onClick.AddListener(GetContinueBtnClick);
         Localization();
     }
 

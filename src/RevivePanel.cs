@@ -28,6 +28,7 @@ public class RevivePanel : PanelBase
         progressImage = transform.Find("ProgressBar").GetComponent<Image>();
         progressText = transform.Find("ProgressText").GetComponent<Text>();
         reviveBtn = transform.Find("ReviveBtn").GetComponent<Button>();
+        reviveBtn.onClick.AddListener(ReviveBtnClick);
         Localization();
     }
 
@@ -71,7 +72,8 @@ public class RevivePanel : PanelBase
     /// </summary>
     void ReviveBtnClick()
     {
-              
+        Time.timeScale = 0;//看广告时暂停，ReviveCallBack里复原
+        GameObject.Find("TJSDK").GetComponent<AdsBase>().ShowIncent(ReviveCallBack);
     }
     /// <summary>
     /// 看广告获取复活结果

@@ -21,6 +21,10 @@ public class SettingPanel : PanelBase
         languageBtn = transform.Find("BtnPannel/Language").GetComponent<Button>();
         soundBtn = transform.Find("BtnPannel/Sound").GetComponent<Button>();
         musicBtn = transform.Find("BtnPannel/Music").GetComponent<Button>();
+        backBtn.onClick.AddListener(BackBtnClick);
+        languageBtn.onClick.AddListener(LanguageBtnClick);
+        soundBtn.onClick.AddListener(SoundBtnClick);
+        musicBtn.onClick.AddListener(MusicBtnClick);
         Localization();
     }
 

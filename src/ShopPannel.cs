@@ -31,6 +31,8 @@ public class ShopPannel : PanelBase
         {
             shopItemBtns[i] = transform.Find("ShopPannel/BuyItem_" + i + "/BuyBtn").GetComponent<Button>();
         }
+        backBtn.onClick.AddListener(BackBtnClick);
+        oneTimeOnlyBtn.onClick.AddListener(OneTimeOnlyBtnClick);
         Localization();
     }
 
@@ -60,6 +62,7 @@ public class ShopPannel : PanelBase
         foreach (var btn in shopItemBtns)
         {
             GameObject go = btn.gameObject;
+            btn.onClick.AddListener(() => ShopItemBtnsClick(go));
         }
         StartCoroutine(ShowAni());
 
@@ -200,6 +203,13 @@ public class ShopPannel : PanelBase
     void OneTimeOnlyBtnClick()
     {
         Debug.Log("看广告得金币");
+        GameObject.Find("TJSDK").GetComponent<AdsBase>().ShowIncent((complete) =>
+        {
+            if (complete)
+            {
+                GetAward(0);
+            }
+        });
     }
 
     /// <summary>
@@ -253,6 +263,14 @@ public class ShopPannel : PanelBase
             if (go == shopItemBtns[i].gameObject)
             {
                 Debug.Log("ShopItemBtnsClick:" + i);
+                int type = i + 1;
+                GameObject.Find("TJSDK").GetComponent<AdsBase>().ShowIncent((complete) =>
+                {
+                    if (complete)
+                    {
+                        GetAward(type);
+                    }
+                });
                 break;
             }
         }

@@ -16,6 +16,7 @@ public class SkinItem : MonoBehaviour {
 	private void Awake()
 	{
 		btn = GetComponent<Button>();
+		btn.onClick.AddListener(BtnClick);
 
 		postSprite = transform.Find("Post").GetComponent<UnityEngine.UI.Image>();
 		skinSprite = transform.Find("Sprite").GetComponent<UnityEngine.UI.Image>();

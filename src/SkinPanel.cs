@@ -24,6 +24,7 @@ public class SkinPanel : PanelBase
     private void Awake()
     {
         backBtn = transform.Find("BackBtn").GetComponent<Button>();
+        backBtn.onClick.AddListener(BackBtnClick);
         Localization();
     }
 

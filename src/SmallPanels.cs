@@ -94,6 +94,10 @@ public class SmallPanels : MonoBehaviour
         {
             panels[curIndex].gameObject.SetActive(true);
         }
+        if (index == (int)PanelType.BonusPanel)
+        {
+            panels[index].GetComponent<BonusCtrl>().ShowDaily();
+        }
 
         // 还原面板
         float duration = 0.2f;
