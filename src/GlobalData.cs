@@ -144,7 +144,7 @@ public class GlobalData {
         }
     }
 
-    int[] bonusValues = { 50, 75, 100, 125, 150, 175, 250 };
+    int[] bonusValues = { 50, 75, 100, 125, 150, 175, 200, 250 };
     public int[] shopCoinArr = { 100, 10, 30 };
     public int[] shopCoinTime = { 24, 3, 8 };
     public int prizePrice = 250;
