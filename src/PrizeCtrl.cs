@@ -188,6 +188,7 @@ public class PrizeCtrl : MonoBehaviour
         }
     }
 
+
     public void CoinBtnClick()
     {
         Debug.Log("CoinBtnClick");

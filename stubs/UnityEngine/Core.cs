@@ -54,7 +54,6 @@ namespace UnityEngine
         public Transform transform { get; }
         public bool activeSelf { get; private set; } = true;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -369,7 +368,7 @@ namespace UnityEngine
         static readonly List<(Object obj, double at)> toDestroy = new List<(Object, double)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         internal static bool loading;
-        public static int frame { get; private set; }
+        internal static int frame { get; private set; }
 
         /// <summary>Exceptions thrown by the scripts; Unity logs them and goes on, and so does this.</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();

@@ -104,8 +104,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics
@@ -144,7 +142,7 @@ namespace UnityEngine
                 }
                 if (miss || t0 >= best) continue;
                 best = (float)t0;
-                hit = new RaycastHit { collider = col, distance = best, point = ray.origin + ray.direction * best };
+                hit = new RaycastHit { collider = col };
             }
             return hit.collider != null;
         }
