@@ -33,10 +33,10 @@ public class PanelTests
         rewarded = false;
 
         PlayerPrefs.SetString("BonusTime", DateTime.Today.AddDays(-1).ToString());
-        SmallPanels.Instance.HidePanel();
-        Engine.Run(0.5f);
-        PanelMgr.Instance.ShowMainPanel();
-        Engine.Run(0.5f);
+        Harness.Do("tap MainPanel/ShopBtn");
+        Engine.Run(1);
+        Harness.Do("tap ShopPanel/BackBtn");
+        Engine.Run(1);
         Assert.Equal("Daily Bonus", Harness.Text("SmallPanels/BonusPanel/Title"));
         Harness.Do("tap SmallPanels/BonusPanel/Content/Item_3");
         Engine.Run(5);
