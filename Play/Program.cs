@@ -156,15 +156,16 @@ public static class Driver
             var button = t.GetComponent<Button>();
             if (button != null) sb.AppendLine("button " + path + (button.enabled ? "" : " (disabled)"));
         }
+        var total = new Dictionary<string, int>();
+        for (int i = 0; i < t.childCount; i++)
+            total[t.GetChild(i).name] = total.GetValueOrDefault(t.GetChild(i).name) + 1;
         var seen = new Dictionary<string, int>();
         for (int i = 0; i < t.childCount; i++)
         {
             var child = t.GetChild(i);
-            seen.TryGetValue(child.name, out var n);
+            int n = seen.GetValueOrDefault(child.name);
             seen[child.name] = n + 1;
-            int total = 0;
-            for (int j = 0; j < t.childCount; j++) if (t.GetChild(j).name == child.name) total++;
-            var name = total > 1 ? child.name + "[" + n + "]" : child.name;
+            var name = total[child.name] > 1 ? child.name + "[" + n + "]" : child.name;
             LookUI(child, path.Length == 0 ? name : path + "/" + name, sb);
         }
     }
