@@ -100,6 +100,7 @@ public static class Driver
         if (!t.gameObject.activeInHierarchy) return "refused: " + path + " is inactive";
         var button = t.GetComponent<Button>();
         if (button != null && !button.enabled) return "refused: the button at " + path + " is disabled";
+        if (!OnScreen(ScreenPoint(t))) return "refused: " + path + " is off the screen";
         return null;
     }
 

@@ -313,7 +313,7 @@ public static class Scene
         var bonusContent = Obj("Content", bonus).transform;
         for (int i = 0; i < 4; i++)
         {
-            var card = Btn(bonusContent, "Item_" + i, -240 + 160 * i, 0).transform;
+            var card = Btn(bonusContent, "Item_" + i, -225 + 150 * i, 0).transform;
             Img(card, "BG");
             Img(card, "Sprite");
         }

@@ -103,7 +103,7 @@ public class EndPanel : MonoBehaviour
         transform.localPosition = Vector3.zero;
         maskTrans.gameObject.SetActive(true);
         // Every element starts at its hidden offset. Only the rank button and the coins slide in
-        // here; the continue button arrives when the score count finishes.
+        // here; the continue and ad buttons arrive when the score count finishes.
         resultContain.localPosition = initPosArr[0] + Vector3.up * 500;
         rankBtn.transform.localPosition = initPosArr[1] + Vector3.up * 120;
         watchAdBtn1.transform.localPosition = initPosArr[2] + Vector3.down * 500;
@@ -253,6 +253,8 @@ public class EndPanel : MonoBehaviour
         else
         {
             Util.DoTweenHandle(mITweenType.MoveTo, Ease.OutBack, 0.3f, initPosArr[3], continueBtn.gameObject);
+            Util.DoTweenHandle(mITweenType.MoveTo, Ease.OutBack, 0.3f, initPosArr[2], watchAdBtn1.gameObject);
+            Util.DoTweenHandle(mITweenType.MoveTo, Ease.OutBack, 0.3f, initPosArr[5], watchAdBtn2.gameObject);
             SoundMgr.Instance.PlaySound1("sfx_ui_flyin_v02a");
         }
     }

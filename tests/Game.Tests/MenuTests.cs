@@ -9,6 +9,7 @@ public class MenuTests
         Harness.NewGame(tutorialDone: false);
         Engine.Run(1);
         Assert.True(Harness.Shown("GuideCtrl/TapHint/Btn"));
+        Assert.StartsWith("refused", Driver.Execute("tap MainPanel/PlayBtn"));
         for (int step = 0; step < 4; step++)
         {
             Harness.Do("press GuideCtrl/TapHint/Btn");
@@ -36,6 +37,7 @@ public class MenuTests
         Assert.True(Harness.Shown("SmallPanels/BonusPanel"));
         Assert.Equal("Daily Bonus", Harness.Text("SmallPanels/BonusPanel/Title"));
         Assert.DoesNotContain("button MainPanel/PlayBtn", Harness.Look());
+        Assert.StartsWith("refused", Driver.Execute("tap MainPanel/PlayBtn"));
 
         Harness.NewGame(playTime: 5, coins: 300, bonusTaken: true);
         Assert.True(Harness.Shown("SmallPanels/PrizePanel"));

@@ -15,7 +15,9 @@ public class PanelTests
         Engine.Run(5);
         Assert.Equal(175, ScoreMgr.Instance.totalCoinNum);
         Assert.False(SmallPanels.Instance.GetBonusState());
-        Assert.Contains("button MainPanel/PlayBtn", Harness.Look());
+        var look = Harness.Look();
+        Assert.Contains("button MainPanel/PlayBtn", look);
+        Assert.DoesNotContain("BonusPanel/Content", look);
         Harness.NoScriptErrors();
     }
 
@@ -27,6 +29,7 @@ public class PanelTests
         bool rewarded = false;
         SmallPanels.Instance.ShowPanelLeftIn((int)SmallPanels.PanelType.BonusPanel);
         bonus.ShowReward(() => rewarded = true);
+        Engine.Run(1);
         Harness.Do("tap SmallPanels/BonusPanel/Content/Item_0");
         Engine.Run(5);
         Assert.True(rewarded);

@@ -112,12 +112,18 @@ public class RoundTests
         Harness.NewGame(coins: 5);
         Harness.StartRound();
         FallAndWaitForResults();
+        Engine.Run(1.5f);
+        var look = Harness.Look();
+        Assert.Contains("button EndPanel/WatchADBtn1\ntext EndPanel/WatchADBtn1/SetBGSprite/Text \"25 Coins\"", look);
+        Assert.Contains("button EndPanel/WatchADBtn2\ntext EndPanel/WatchADBtn2/SetBGSprite/Text \"50 Coins\"", look);
         Harness.Do("tap EndPanel/WatchADBtn1");
         Engine.Run(1);
         Assert.Equal(30, ScoreMgr.Instance.totalCoinNum);
+        Assert.StartsWith("refused", Driver.Execute("tap EndPanel/WatchADBtn1"));
         Harness.Do("tap EndPanel/WatchADBtn2");
         Engine.Run(1.5f);
         Assert.Equal(80, ScoreMgr.Instance.totalCoinNum);
+        Assert.StartsWith("refused", Driver.Execute("tap EndPanel/WatchADBtn2"));
         Assert.Equal("80", Harness.Text("EndPanel/UICoinContanier/NumText"));
     }
 
@@ -138,13 +144,16 @@ public class RoundTests
 
         Harness.Do("tap SmallPanels/BonusPanel/Content/Item_2");
         Assert.Equal("refused: the button at SmallPanels/BonusPanel/Content/Item_0 is disabled", Driver.Execute("tap SmallPanels/BonusPanel/Content/Item_0"));
-        Engine.Run(5);
+        Engine.Run(6);
         Assert.Equal(175, ScoreMgr.Instance.totalCoinNum);
         Assert.Equal((score - 1) + "/300", Harness.Text("SmallPanels/ResultPanel/ProgressText"));
+        Assert.DoesNotContain("BonusPanel/Content", Harness.Look());
 
         Harness.Do("tap EndPanel/ContinueBtn");
         Engine.Run(1);
-        Assert.Contains("button MainPanel/PlayBtn", Harness.Look());
+        var look = Harness.Look();
+        Assert.Contains("button MainPanel/PlayBtn", look);
+        Assert.DoesNotContain("BonusPanel/Content", look);
         Assert.False(PlayerCtrl.Instance.isStart);
         Assert.True(PlayerCtrl.Instance.sprite.enabled);
         Harness.NoScriptErrors();
