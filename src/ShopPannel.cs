@@ -203,11 +203,19 @@ public class ShopPannel : PanelBase
     void OneTimeOnlyBtnClick()
     {
         Debug.Log("看广告得金币");
+        WatchAdForAward(0);
+    }
+
+    /// <summary>
+    /// 看完广告后领取第 type 个奖励
+    /// </summary>
+    void WatchAdForAward(int type)
+    {
         GameObject.Find("TJSDK").GetComponent<AdsBase>().ShowIncent((complete) =>
         {
             if (complete)
             {
-                GetAward(0);
+                GetAward(type);
             }
         });
     }
@@ -263,14 +271,7 @@ public class ShopPannel : PanelBase
             if (go == shopItemBtns[i].gameObject)
             {
                 Debug.Log("ShopItemBtnsClick:" + i);
-                int type = i + 1;
-                GameObject.Find("TJSDK").GetComponent<AdsBase>().ShowIncent((complete) =>
-                {
-                    if (complete)
-                    {
-                        GetAward(type);
-                    }
-                });
+                WatchAdForAward(i + 1);
                 break;
             }
         }
