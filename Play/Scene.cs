@@ -183,7 +183,7 @@ public static class Scene
         yu.aniSprites = Frames("Effect/yu", 6);
         effects.effectYuPre = yu.gameObject;
         var floating = Obj("Float", prefabs).AddComponent<FloatEffect>();
-        floating.sprite = floating.gameObject.AddComponent<SpriteRenderer>();
+        floating.sprite = Obj("Sprite", floating.transform).AddComponent<SpriteRenderer>();
         floating.aniSprites = Frames("Effect/float", 3);
         effects.effectFloatPre = floating.gameObject;
 

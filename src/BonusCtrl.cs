@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System;
+using System.Globalization;
 using DG.Tweening;
 
 /// <summary>
@@ -20,9 +21,9 @@ public class BonusCtrl : MonoBehaviour {
 	bool isReady
 	{
 		get{ 
-			// The date is written with ToString and read with Parse, both under the current
+			// The date is written with ToString and read with Parse, both under the invariant
 			// culture. With no key saved, it falls back to 1970, so the bonus is ready.
-			DateTime date = DateTime.Parse(PlayerPrefs.GetString("BonusTime" , new DateTime(1970 , 1 , 1).ToString()));
+			DateTime date = DateTime.Parse(PlayerPrefs.GetString("BonusTime" , new DateTime(1970 , 1 , 1).ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
 			// Compares calendar days. A claim at any time on one day stores that day's midnight,
 			// so the bonus is ready again from the next midnight.
 			if ((DateTime.Today - date.Date).Days >= 1) {
@@ -50,6 +51,11 @@ public class BonusCtrl : MonoBehaviour {
 
 		Localization ();
 		GameEventMgr.Localization += Localization;
+	}
+
+	void OnDestroy()
+	{
+		GameEventMgr.Localization -= Localization;
 	}
 
 	void Localization()
@@ -113,7 +119,7 @@ public class BonusCtrl : MonoBehaviour {
 				}
 
 				// Both daily and reward flips stamp today, so isReady stays false until tomorrow.
-				PlayerPrefs.SetString ("BonusTime" , DateTime.Today.ToString());
+				PlayerPrefs.SetString ("BonusTime" , DateTime.Today.ToString(CultureInfo.InvariantCulture));
 				ScoreMgr.Instance.AddCoinInMain (GlobalData.Instance.GetBonusValue()[rand] , HidePanel);
 				break;
 			}

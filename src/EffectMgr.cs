@@ -31,6 +31,12 @@ public class EffectMgr : MonoBehaviour
         GameEventMgr.GameOver += GameOver;
     }
 
+    void OnDisable()
+    {
+        GameEventMgr.GameStart -= GameStart;
+        GameEventMgr.GameOver -= GameOver;
+    }
+
     public void CreateCoinEffect(Vector3 pos)
     {
         var coinEffect = Object.Instantiate(effectCoinPre);

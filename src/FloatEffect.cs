@@ -15,7 +15,7 @@ public class FloatEffect : MonoBehaviour
     {
         // Integer Random.Range excludes the upper bound, so any sprite can be picked.
         sprite.sprite = aniSprites[Random.Range(0, aniSprites.Length)];
-        sprite.transform.DOLocalMoveY(transform.position.y + 0.1f, 2).SetEase(Ease.InSine).SetLoops(-1, LoopType.Yoyo);
+        sprite.transform.DOLocalMoveY(sprite.transform.localPosition.y + 0.1f, 2).SetEase(Ease.InSine).SetLoops(-1, LoopType.Yoyo);
     }
 
     void Update()

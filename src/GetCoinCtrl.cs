@@ -27,6 +27,11 @@ public class GetCoinCtrl : MonoBehaviour
         GameEventMgr.Localization += Localization;
     }
 
+    private void OnDestroy()
+    {
+        GameEventMgr.Localization -= Localization;
+    }
+
     void Localization()
     {
         transform.Find("Content/TitleText").GetComponent<Text>().text = ZHLocalization.GetText("getCoins");

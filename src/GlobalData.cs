@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class GlobalData {
@@ -178,7 +179,7 @@ public class GlobalData {
             {
                 try
                 {
-                    mapData[i - 1, i1 - 1] = float.Parse (values[i1]);
+                    mapData[i - 1, i1 - 1] = float.Parse (values[i1], CultureInfo.InvariantCulture);
                 }
                 catch
                 {

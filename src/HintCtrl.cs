@@ -26,6 +26,11 @@ public class HintCtrl : MonoBehaviour
         GameEventMgr.Localization += Localization;
     }
 
+    private void OnDestroy()
+    {
+        GameEventMgr.Localization -= Localization;
+    }
+
     // Use this for initialization
     void Start()
     {

@@ -64,7 +64,9 @@ public class MainPanel : PanelBase
 
 	public void ShowPanel()
 	{
-		SmallPanels.Instance.ShowPanel (CheckShowPanel());
+		// Read once: CheckShowPanel may open the coin panel and roll a random number.
+		int showIndex = CheckShowPanel ();
+		SmallPanels.Instance.ShowPanel (showIndex);
 
 		transform.localPosition = Vector3.zero;
 
@@ -82,7 +84,7 @@ public class MainPanel : PanelBase
 
 		// When the daily bonus is ready (result 1) the buttons stay off-screen; ShowPlayBtn slides
 		// them in after the bonus card is flipped.
-		if (CheckShowPanel () != 1) {
+		if (showIndex != 1) {
 			Util.DoTweenHandle (mITweenType.MoveTo, Ease.OutBack, time, initPosArr [2], setBtn.gameObject);
 			Util.DoTweenHandle (mITweenType.MoveTo, Ease.OutBack, time, initPosArr [3], playBtn.gameObject);
 			Util.DoTweenHandle (mITweenType.MoveTo, Ease.OutBack, time, initPosArr [4], changeBtn.gameObject);

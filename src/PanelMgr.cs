@@ -232,14 +232,14 @@ public class PanelMgr : MonoBehaviour
     }
 
     /// <summary>
-    /// Only shows the mask at its start position. No sweep starts here, and nothing here hides it
-    /// again.
+    /// The same sweep with nothing to run after it.
     /// </summary>
     public void ShowSwitchPanelMask()
     {
         switchPanelMask.gameObject.SetActive(true);
         switchPanelMask.transform.localPosition = Vector3.left * 950f;
         SoundMgr.Instance.PlaySound1("sfx_ui_flyin_v02b");
+        Util.DoTweenHandle(mITweenType.MoveTo, Ease.Linear, 0.4f, Vector3.right * 950f, switchPanelMask.gameObject, true, 0f, false, () => HideSwitchPanelMask());
     }
 
     void HideSwitchPanelMask(Action act = null)

@@ -341,6 +341,11 @@ public class PlayerCtrl : MonoBehaviour
             if (hit.collider.CompareTag("Post"))
             {
                 postBase = hit.collider.GetComponent<PostBase>();
+                // As in JumpFinish, a collider on a child of the pad finds the PostBase on the parent.
+                if (postBase == null)
+                {
+                    postBase = hit.collider.transform.parent.GetComponent<PostBase>();
+                }
 
                 if(prePostBase == postBase)
                 {
@@ -520,7 +525,8 @@ public class PlayerCtrl : MonoBehaviour
     /// </summary>
     public void CheckRaftTimed(PostBase post)
     {
-        if(state == State.Idle && prePostBase == post)
+        // Only while the round goes on: after a fall into the water the raft's break ends nothing.
+        if(isStart && state == State.Idle && prePostBase == post)
         {
             Debug.Log("计时荷叶爆炸了,you die");
             FallInWater();

@@ -58,6 +58,11 @@ public class PrizeCtrl : MonoBehaviour
         GameEventMgr.Localization += Localization;
     }
 
+    private void OnDestroy()
+    {
+        GameEventMgr.Localization -= Localization;
+    }
+
     void Localization()
     {
         checkBtn.transform.Find("Text").GetComponent<Text>().text = ZHLocalization.GetText("dailyPrizeButton");
@@ -69,12 +74,14 @@ public class PrizeCtrl : MonoBehaviour
         // the polling loop running.
         StopCoroutine("ShowCheckBtnState");
         StartCoroutine("ShowCheckBtnState");
+        // Disabling stops the pulse too, so it starts again here.
+        StopCoroutine("ShowAni");
+        StartCoroutine("ShowAni");
     }
 
     void Start()
     {
         FreshPrizeSprite();
-        StartCoroutine(ShowAni());
     }
 
     public void FreshPrizeSprite()

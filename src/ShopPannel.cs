@@ -2,6 +2,7 @@ using DG.Tweening;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -93,9 +94,10 @@ public class ShopPannel : PanelBase
         shopItemBtns[1].transform.Find("WatchAds").GetComponent<Image>().sprite = ImageLib.Instance.GetUIImg("WatchAdsOff");
 
         // A missing key falls back to 1970-01-01, which never equals today, so on the first run
-        // the daily gift is claimable. Parse and ToString both use the current culture.
-        DateTime circleDate = System.DateTime.Parse(PlayerPrefs.GetString("ShopCountDayOnly",new DateTime(1970, 1, 1).ToString()));
-        DateTime circleDate2 = System.DateTime.Parse(PlayerPrefs.GetString("ShopCountDay", new DateTime(1970, 1, 1).ToString()));
+        // the daily gift is claimable. Parse and ToString both use the invariant culture, so a
+        // saved date still reads after the device's region changes.
+        DateTime circleDate = System.DateTime.Parse(PlayerPrefs.GetString("ShopCountDayOnly",new DateTime(1970, 1, 1).ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
+        DateTime circleDate2 = System.DateTime.Parse(PlayerPrefs.GetString("ShopCountDay", new DateTime(1970, 1, 1).ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
         DateTime nowDate = DateTime.Today;
         // Both sides are midnight dates, so this is a same-day test only.
         if (circleDate != nowDate)
@@ -110,7 +112,7 @@ public class ShopPannel : PanelBase
         // end at once, so both timed gifts unlock daily whatever cooldown was left.
         if (circleDate2 != nowDate)
         {
-            PlayerPrefs.SetString("ShopCountDay", DateTime.Today.ToString());
+            PlayerPrefs.SetString("ShopCountDay", DateTime.Today.ToString(CultureInfo.InvariantCulture));
             PlayerPrefs.SetInt("ShopCountTime1", Util.GetTimestamp(DateTime.Now));
             PlayerPrefs.SetInt("ShopCountTime2", Util.GetTimestamp(DateTime.Now));
         }
@@ -233,7 +235,7 @@ public class ShopPannel : PanelBase
             ScoreMgr.Instance.AddCoinInMain(GlobalData.Instance.shopCoinArr[0]);
             // Storing today keeps CheckTime from unlocking the daily gift again until the date
             // changes.
-            PlayerPrefs.SetString("ShopCountDayOnly", DateTime.Today.ToString());
+            PlayerPrefs.SetString("ShopCountDayOnly", DateTime.Today.ToString(CultureInfo.InvariantCulture));
             oneTimeOnlyBtn.enabled = false;
             oneTimeOnlyBtn.transform.parent.Find("WatchAdsOff").gameObject.SetActive(true);
             oneTimeOnlyBtn.transform.Find("WatchAds").GetComponent<Image>().sprite = ImageLib.Instance.GetUIImg("WatchAdsOff");

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
@@ -76,11 +77,10 @@ public class SmallPanels : MonoBehaviour
             if (PlayerPrefs.GetInt("PlayGameCount", 0) >= 2)
             {
                 // Resets the daily coin level counters when the stored day differs from today, but
-                // only after at least 2 games. The date is stored as a string, so it depends on
-                // the current culture's date format.
-                if (PlayerPrefs.GetString("CoinLevelDay", new DateTime(1970, 1, 1).ToString()) != DateTime.Today.ToString())
+                // only after at least 2 games. The date is stored as invariant-culture text.
+                if (PlayerPrefs.GetString("CoinLevelDay", new DateTime(1970, 1, 1).ToString(CultureInfo.InvariantCulture)) != DateTime.Today.ToString(CultureInfo.InvariantCulture))
                 {
-                    PlayerPrefs.SetString("CoinLevelDay", DateTime.Today.ToString());
+                    PlayerPrefs.SetString("CoinLevelDay", DateTime.Today.ToString(CultureInfo.InvariantCulture));
                     PlayerPrefs.SetInt("CoinLevelDayCount", 0);
                     PlayerPrefs.SetInt("CoinLevelDayAdsCount", 0);
                 }
@@ -88,7 +88,7 @@ public class SmallPanels : MonoBehaviour
         }
 
         // 加到屏幕外
-        panels[curIndex].localPosition = initPosArr[curIndex] + hidePosArr[curIndex];
+        panels[curIndex].localPosition = hidePosArr[curIndex];
         // Activated after it is placed, so it never appears at its old spot for a frame.
         if (!panels[curIndex].gameObject.activeSelf)
         {
@@ -120,15 +120,14 @@ public class SmallPanels : MonoBehaviour
     // 隐藏当前面板，传入回调中切跳转到某个面板
     public void HidePanel(Action act = null)
     {
-        // Hidden by offsetting from the current position rather than from a fixed spot, so hiding
-        // twice pushes the panel further out.
-        Vector3 hidePos = panels[curIndex].localPosition + hidePosArr[curIndex];
+        // Hidden at the panel's own hide position, so hiding twice leaves it there.
+        Vector3 hidePos = hidePosArr[curIndex];
         float duration = 0.2f;
+        // The index is taken now, so a panel shown within the 0.2 s is not the one deactivated.
+        int index = curIndex;
         panels[curIndex].DOLocalMove(hidePos, duration).SetEase(Ease.OutBack).OnComplete(() =>
         {
-            // The closure reads curIndex when the tween ends, not when it starts. If another panel
-            // is shown within 0.2 s, that panel is the one deactivated.
-            panels[curIndex].gameObject.SetActive(false);
+            panels[index].gameObject.SetActive(false);
             act?.Invoke();
         });
     }
@@ -139,7 +138,7 @@ public class SmallPanels : MonoBehaviour
     {
         curIndex = index;
         // 加到屏幕外
-        panels[curIndex].localPosition = initPosArr[curIndex] + hideLeftInPosArr[curIndex];
+        panels[curIndex].localPosition = hideLeftInPosArr[curIndex];
         if (!panels[curIndex].gameObject.activeSelf)
         {
             panels[curIndex].gameObject.SetActive(true);
@@ -152,9 +151,8 @@ public class SmallPanels : MonoBehaviour
     // 隐藏当前面板，传入回调中切跳转到某个面板
     public void HideLeftInPanel(Transform trans = null)
     {
-        // Moves away from the current position by the left-in vector, which includes the start
-        // position.
-        Vector3 hidePos = panels[curIndex].localPosition - hideLeftInPosArr[curIndex];
+        // Moves away from the current position by the left-in offset, to the other side.
+        Vector3 hidePos = panels[curIndex].localPosition - (hideLeftInPosArr[curIndex] - initPosArr[curIndex]);
         float duration = 0.8f;
         panels[curIndex].DOLocalMove(hidePos, duration).SetEase(Ease.OutCubic);
     }
@@ -164,7 +162,7 @@ public class SmallPanels : MonoBehaviour
     {
         curIndex = index;
         // 加到屏幕外
-        panels[curIndex].localPosition = initPosArr[curIndex] - hideLeftInPosArr[curIndex];
+        panels[curIndex].localPosition = initPosArr[curIndex] - (hideLeftInPosArr[curIndex] - initPosArr[curIndex]);
         if (!panels[curIndex].gameObject.activeSelf)
         {
             panels[curIndex].gameObject.SetActive(true);
@@ -180,7 +178,7 @@ public class SmallPanels : MonoBehaviour
     // 隐藏当前面板，传入回调中切跳转到某个面板
     public void HideRightInPanel(Transform trans = null)
     {
-        Vector3 hidePos = panels[curIndex].localPosition + hideLeftInPosArr[curIndex];
+        Vector3 hidePos = panels[curIndex].localPosition + (hideLeftInPosArr[curIndex] - initPosArr[curIndex]);
         float duration = 0.8f;
         panels[curIndex].DOLocalMove(hidePos, duration).SetEase(Ease.OutCubic);
     }
@@ -189,7 +187,7 @@ public class SmallPanels : MonoBehaviour
     {
         int index = (int)PanelType.HintPanel;
         // 加到屏幕外
-        panels[index].localPosition = initPosArr[index] + hidePosArr[index];
+        panels[index].localPosition = hidePosArr[index];
         if (!panels[index].gameObject.activeSelf)
         {
             panels[index].gameObject.SetActive(true);
@@ -215,7 +213,7 @@ public class SmallPanels : MonoBehaviour
     public void HideHintPanel(Action act = null)
     {
         int index = (int)PanelType.HintPanel;
-        Vector3 hidePos = panels[index].localPosition + hidePosArr[index];
+        Vector3 hidePos = hidePosArr[index];
         float duration = 0.2f;
         hintPanelMask.DOFade(0f, duration).SetEase(Ease.Linear);
         panels[index].DOLocalMove(hidePos, duration).SetEase(Ease.OutBack).OnComplete(() =>

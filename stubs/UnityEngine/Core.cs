@@ -508,17 +508,24 @@ namespace UnityEngine
             {
                 if (go.activeInHierarchy) Deactivate(go.transform);
                 foreach (var child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-                foreach (var c in go.components) c.destroyed = true;
+                foreach (var c in go.components) DestroyComponent(c);
                 go.destroyed = true;
                 go.transform.parent?.children.Remove(go.transform);
             }
             else if (obj is Component c)
             {
                 if (c is MonoBehaviour mb && mb.awoken && c.gameObject.activeInHierarchy) Sleep(mb);
-                c.destroyed = true;
+                DestroyComponent(c);
                 c.gameObject.components.Remove(c);
             }
             else obj.destroyed = true;
+        }
+
+        /// <summary>OnDestroy for a behaviour that has awoken, then the component is gone.</summary>
+        static void DestroyComponent(Component c)
+        {
+            if (c is MonoBehaviour mb && mb.awoken) Call(mb, "OnDestroy");
+            c.destroyed = true;
         }
 
         static bool Live(MonoBehaviour mb) { return !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy; }

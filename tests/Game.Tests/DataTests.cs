@@ -7,7 +7,7 @@ public class DataTests
     [Fact]
     public void MapDataRowsComeFromTheShippedFileAndThePastTheEndIndexReadsTheLastRow()
     {
-        Harness.NewGame();
+        Harness.InCulture("fr-FR", () => Harness.NewGame());
         var first = GlobalData.Instance.GetMapData(0);
         Assert.Equal(7, first.Length);
         Assert.Equal(0.8f, first[0]);

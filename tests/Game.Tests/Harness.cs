@@ -28,11 +28,28 @@ public static class Harness
         GlobalData.Instance.SetGuide(tutorialDone);
         PlayerPrefs.SetInt("TotalCoinNum", coins);
         PlayerPrefs.SetInt("PlayTime", playTime);
-        if (bonusTaken) PlayerPrefs.SetString("BonusTime", DateTime.Today.ToString());
+        if (bonusTaken) PlayerPrefs.SetString("BonusTime", DateTime.Today.ToString(CultureInfo.InvariantCulture));
         foreach (var flag in flags) PlayerPrefs.SetInt(flag, 1);
         UnityEngine.Random.seed = seed;
         Scene.Build();
         Engine.Run(1);
+    }
+
+    /// <summary>Unity's scene reload: every object destroyed and the scene built anew; statics and prefs stay.</summary>
+    public static void Reload()
+    {
+        Engine.Reset();
+        Scene.Build();
+        Engine.Run(1);
+    }
+
+    /// <summary>Runs the action with the process in that culture, as a device set to that region.</summary>
+    public static void InCulture(string name, Action action)
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo(name);
+        try { action(); }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     /// <summary>Runs a command through Play's driver; a refusal fails the test.</summary>

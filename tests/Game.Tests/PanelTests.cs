@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -35,7 +36,7 @@ public class PanelTests
         Assert.True(rewarded);
         rewarded = false;
 
-        PlayerPrefs.SetString("BonusTime", DateTime.Today.AddDays(-1).ToString());
+        PlayerPrefs.SetString("BonusTime", DateTime.Today.AddDays(-1).ToString(CultureInfo.InvariantCulture));
         Harness.Do("tap MainPanel/ShopBtn");
         Engine.Run(1);
         Harness.Do("tap ShopPanel/BackBtn");
@@ -55,6 +56,7 @@ public class PanelTests
         Harness.Do("tap MainPanel/ShopBtn");
         Engine.Run(1);
         Assert.False(MapManger.Instance.transform.parent.gameObject.activeSelf);
+        Assert.False(Harness.Shown("SwitchPanelMask"));
         Harness.Do("tap ShopPanel/ShopPannel/OneTimeOnly/BuyBtn");
         Engine.Run(2);
         Assert.Equal(100, ScoreMgr.Instance.totalCoinNum);
@@ -72,6 +74,77 @@ public class PanelTests
         Engine.Run(1);
         Assert.True(MapManger.Instance.transform.parent.gameObject.activeSelf);
         Assert.Contains("button MainPanel/PlayBtn", Harness.Look());
+        Harness.NoScriptErrors();
+    }
+
+    [Fact]
+    public void DatesSavedUnderOneRegionStillReadUnderAnother()
+    {
+        Harness.InCulture("th-TH", () =>
+        {
+            Harness.NewGame(playTime: 5);
+            Harness.Do("tap SmallPanels/BonusPanel/Content/Item_1");
+            Engine.Run(5);
+            Harness.Do("tap MainPanel/ShopBtn");
+            Engine.Run(1);
+            Harness.Do("tap ShopPanel/ShopPannel/OneTimeOnly/BuyBtn");
+            Engine.Run(1);
+        });
+        Harness.InCulture("en-US", () =>
+        {
+            Harness.Reload();
+            Assert.False(Harness.Shown("SmallPanels/BonusPanel"));
+            Harness.Do("tap MainPanel/ShopBtn");
+            Engine.Run(1);
+            Assert.Equal("refused: the button at ShopPanel/ShopPannel/OneTimeOnly/BuyBtn is disabled", Driver.Execute("tap ShopPanel/ShopPannel/OneTimeOnly/BuyBtn"));
+            Harness.NoScriptErrors();
+        });
+    }
+
+    [Fact]
+    public void SmallPanelsSlideBetweenTheirOwnRestAndHidePositions()
+    {
+        Harness.NewGame();
+        var small = SmallPanels.Instance;
+        var title = small.GetPanel(SmallPanels.PanelType.TitleImg);
+        var prize = small.GetPanel(SmallPanels.PanelType.PrizePanel);
+        small.HidePanel();
+        Engine.Run(0.5f);
+        small.HidePanel();
+        Engine.Run(0.5f);
+        Assert.Equal(new Vector3(0, 850, 0), title.localPosition);
+        small.ShowPanel((int)SmallPanels.PanelType.TitleImg);
+        Assert.Equal(new Vector3(0, 850, 0), title.localPosition);
+        Engine.Run(0.5f);
+        small.HidePanel();
+        small.ShowPanel((int)SmallPanels.PanelType.PrizePanel);
+        Engine.Run(0.5f);
+        Assert.False(title.gameObject.activeSelf);
+        Assert.True(prize.gameObject.activeSelf);
+
+        var bonus = small.GetPanel(SmallPanels.PanelType.BonusPanel);
+        small.ShowPanelLeftIn((int)SmallPanels.PanelType.BonusPanel);
+        Assert.Equal(new Vector3(-600, 100, 0), bonus.localPosition);
+        Engine.Run(1);
+        small.HideLeftInPanel();
+        Engine.Run(1);
+        Assert.Equal(new Vector3(600, 100, 0), bonus.localPosition);
+
+        var result = small.GetPanel(SmallPanels.PanelType.ResultPanel);
+        small.ShowPanelRightIn((int)SmallPanels.PanelType.ResultPanel);
+        Assert.Equal(new Vector3(600, 250, 0), result.localPosition);
+        Engine.Run(1);
+        small.HideRightInPanel();
+        Engine.Run(1);
+        Assert.Equal(new Vector3(-600, 250, 0), result.localPosition);
+
+        var hint = small.GetPanel(SmallPanels.PanelType.HintPanel);
+        small.ShowHintPanel();
+        Assert.Equal(new Vector3(0, 700, 0), hint.localPosition);
+        Engine.Run(0.5f);
+        small.HideHintPanel();
+        Engine.Run(0.5f);
+        Assert.Equal(new Vector3(0, 700, 0), hint.localPosition);
         Harness.NoScriptErrors();
     }
 
@@ -190,7 +263,8 @@ public class PanelTests
     [Fact]
     public void SettingsSwitchTheLanguageOfEveryPanelAndTurnSoundAndMusicOff()
     {
-        Harness.NewGame();
+        Harness.NewGame(playTime: 5, coins: 10, bonusTaken: true);
+        Harness.Reload();
         Harness.Do("tap MainPanel/SetBtn");
         Engine.Run(1);
         Harness.Do("tap SettingPanel/BtnPannel/Language");

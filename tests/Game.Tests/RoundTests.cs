@@ -22,6 +22,17 @@ public class RoundTests
     {
         Harness.NewGame(seed: 3);
         Harness.StartRound();
+        // Floating leaves bob 0.1 above their own spot, wherever they float.
+        var floats = 0;
+        var effects = EffectMgr.Instance.transform;
+        for (int i = 0; i < effects.childCount; i++)
+        {
+            var effect = effects.GetChild(i).GetComponent<FloatEffect>();
+            if (effect == null) continue;
+            floats++;
+            Assert.InRange(effect.sprite.transform.localPosition.y, 0f, 0.1001f);
+        }
+        Assert.True(floats > 0);
         var startY = PlayerCtrl.Instance.transform.position.y;
         var pad = Harness.NextPad();
         Assert.Equal(PostBase.PostType.Coin_1, pad.type);
@@ -61,7 +72,7 @@ public class RoundTests
     [Fact]
     public void PadsFollowMapDataAndATimedRaftBreaksThreeSecondsAfterTheLanding()
     {
-        Harness.NewGame(mapData: "Index,Basic,Coin_1,Coin_5,Post,Raft,RaftTimed,RaftCircular\n0,1,0,0,0,0,0,0\n1,1,0,0,0,0,0,0\n2,0,0,0,0,0,1,0");
+        Harness.NewGame(mapData: "Index,Basic,Coin_1,Coin_5,Post,Raft,RaftTimed,RaftCircular\n0,1,0,0,0,0,0,0\n1,0,0,0,0,0,1,0\n2,0,0,0,0,0,1,0");
         Harness.StartRound();
         var map = MapManger.Instance.transform;
         var moving = (PostRaft)map.GetChild(map.childCount - 1).GetComponent<PostBase>();
@@ -70,7 +81,6 @@ public class RoundTests
         Engine.Run(0.5f);
         Assert.NotEqual(before, moving.sprite.transform.position);
 
-        Harness.JumpTo(Harness.NextPad().sprite.transform.position);
         var raft = Harness.NextPad();
         Assert.Equal(PostBase.PostType.RaftTimed, raft.type);
         Harness.JumpTo(raft.sprite.transform.position);
