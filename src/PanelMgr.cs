@@ -236,10 +236,7 @@ public class PanelMgr : MonoBehaviour
     /// </summary>
     public void ShowSwitchPanelMask()
     {
-        switchPanelMask.gameObject.SetActive(true);
-        switchPanelMask.transform.localPosition = Vector3.left * 950f;
-        SoundMgr.Instance.PlaySound1("sfx_ui_flyin_v02b");
-        Util.DoTweenHandle(mITweenType.MoveTo, Ease.Linear, 0.4f, Vector3.right * 950f, switchPanelMask.gameObject, true, 0f, false, () => HideSwitchPanelMask());
+        ShowSwitchPanelMask(null);
     }
 
     void HideSwitchPanelMask(Action act = null)
