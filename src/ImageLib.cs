@@ -39,9 +39,7 @@ public class ImageLib : MonoSingleton<ImageLib>
         // sprite logs an error on every call.
         if (!spritesDictionary.ContainsKey(path))
         {
-            Sprite img = new Sprite();
-            // Only the Sprite type taken from img is used; the load result replaces img.
-            img = Resources.Load(path, img.GetType()) as Sprite;
+            Sprite img = Resources.Load(path, typeof(Sprite)) as Sprite;
             spritesDictionary.Add(path, img);
         }
         if (spritesDictionary[path] == null)

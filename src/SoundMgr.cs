@@ -44,9 +44,7 @@ public class SoundMgr : MonoBehaviour
         // each time.
         if (clipDictionary.ContainsKey(path) == false)
         {
-            // Only this clip's type is used, as the load filter.
-            AudioClip clip = new AudioClip();
-            clip = Resources.Load(path, clip.GetType()) as AudioClip;
+            AudioClip clip = Resources.Load(path, typeof(AudioClip)) as AudioClip;
             clipDictionary.Add(path, clip);
         }
         if (clipDictionary[path] == null)
