@@ -60,7 +60,7 @@ public class BonusCtrl : MonoBehaviour {
 
 	void Localization()
 	{
-		transform.transform.Find ("Hint/Text").GetComponent<Text> ().text = ZHLocalization.GetText ("dailyBonusTapHint");
+		transform.Find ("Hint/Text").GetComponent<Text> ().text = ZHLocalization.GetText ("dailyBonusTapHint");
 	}
 	void Start () {
 		// Started by name so that StopCoroutine("ShowAni") can halt it on a click.

@@ -56,7 +56,7 @@ public class EndPanel : MonoBehaviour
         initPosArr[1] = rankBtn.transform.localPosition;
         initPosArr[2] = watchAdBtn1.transform.localPosition;
         initPosArr[3] = continueBtn.transform.localPosition;
-        initPosArr[4] = coinTrans.transform.localPosition;
+        initPosArr[4] = coinTrans.localPosition;
         initPosArr[5] = watchAdBtn2.transform.localPosition;
 
         // These are the off-screen spots for the slides. ShowPanel repeats the same offsets
@@ -84,7 +84,7 @@ public class EndPanel : MonoBehaviour
 
     private void Localization()
     {
-        resultContain.transform.Find("TitleText").GetComponent<Text>().text = ZHLocalization.GetText("endTitle");
+        resultContain.Find("TitleText").GetComponent<Text>().text = ZHLocalization.GetText("endTitle");
         newRecord.text = ZHLocalization.GetText("endNewBest");
         watchAdBtn1.transform.Find("SetBGSprite/Text").GetComponent<Text>().text = "25 " + ZHLocalization.GetText("coins");
         watchAdBtn2.transform.Find("SetBGSprite/Text").GetComponent<Text>().text = "50 " + ZHLocalization.GetText("coins");
@@ -109,7 +109,7 @@ public class EndPanel : MonoBehaviour
         watchAdBtn1.transform.localPosition = initPosArr[2] + Vector3.down * 500;
         watchAdBtn2.transform.localPosition = initPosArr[5] + Vector3.down * 500;
         continueBtn.transform.localPosition = initPosArr[3] + Vector3.down * 300;
-        coinTrans.transform.localPosition = initPosArr[4] + Vector3.up * 120;
+        coinTrans.localPosition = initPosArr[4] + Vector3.up * 120;
         SmallPanels.Instance.ShowPanel((int)SmallPanels.PanelType.ResultPanel);
         Util.DoTweenHandle(mITweenType.MoveTo, Ease.OutBack, 0.3f, initPosArr[1], rankBtn.gameObject);
         Util.DoTweenHandle(mITweenType.MoveTo, Ease.OutBack, 0.3f, initPosArr[4], coinTrans.gameObject);

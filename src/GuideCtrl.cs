@@ -93,7 +93,7 @@ public class GuideCtrl : MonoBehaviour
         // The hint appears 1 s after the guide starts.
         yield return new WaitForSeconds(1);
         tapHintTrans.gameObject.SetActive(true);
-        tapHintTrans.transform.DOShakeScale(0.3f, new Vector3(0.3f, 0.4f, 0));
+        tapHintTrans.DOShakeScale(0.3f, new Vector3(0.3f, 0.4f, 0));
     }
 
     public void TapDown()
@@ -147,7 +147,7 @@ public class GuideCtrl : MonoBehaviour
             tapFingerSprite.color = Color.white;
             tapText.color = Color.white;
             tapHintTrans.localPosition = tapPosArr[guideStep];
-            tapHintTrans.transform.DOShakeScale(0.3f, new Vector3(0.3f, 0.4f, 0));
+            tapHintTrans.DOShakeScale(0.3f, new Vector3(0.3f, 0.4f, 0));
         }
         else
         {

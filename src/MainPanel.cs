@@ -38,7 +38,7 @@ public class MainPanel : PanelBase
 
 		// These are the rest positions, read before any tween moves the widgets; both ShowPanel
 		// and HidePanel offset from them.
-		initPosArr [1] = coinTrans.transform.localPosition;
+		initPosArr [1] = coinTrans.localPosition;
 		initPosArr [2] = setBtn.transform.localPosition;
 		initPosArr [3] = playBtn.transform.localPosition;
 		initPosArr [4] = changeBtn.transform.localPosition;
@@ -73,7 +73,7 @@ public class MainPanel : PanelBase
 		SoundMgr.Instance.PlaySound1 ("sfx_ui_flyin_v02a");
 		// These offsets (coin 120 up, play 500 down, the others 200 down) match HidePanel, so
 		// showing exactly reverses a hide.
-		coinTrans.transform.localPosition = initPosArr [1] + Vector3.up * 120f;
+		coinTrans.localPosition = initPosArr [1] + Vector3.up * 120f;
 		setBtn.transform.localPosition = initPosArr [2] + Vector3.down * 200f;
 		playBtn.transform.localPosition = initPosArr [3] + Vector3.down * 500f;
 		changeBtn.transform.localPosition = initPosArr [4] + Vector3.down * 200f;

@@ -302,11 +302,11 @@ public class MapManger : MonoBehaviour
         {
             if(Random.Range(0, 2) == 0)
             {
-                pos = trans.transform.position + new Vector3(-Random.Range(1.6f, 2.4f), Random.Range(-1.2f, 1.2f), 0.1f);
+                pos = trans.position + new Vector3(-Random.Range(1.6f, 2.4f), Random.Range(-1.2f, 1.2f), 0.1f);
             }
             else
             {
-                pos = trans.transform.position + new Vector3( Random.Range(1.6f, 2.4f), Random.Range(-1.2f, 1.2f), 0.1f);
+                pos = trans.position + new Vector3( Random.Range(1.6f, 2.4f), Random.Range(-1.2f, 1.2f), 0.1f);
             }
             EffectMgr.Instance.CreateFloatEffect(pos);
         }

@@ -55,10 +55,10 @@ public class PrizePanel : PanelBase
 
     void Localization()
     {
-        transform.transform.Find("Title/Text").GetComponent<Text>().text = ZHLocalization.GetText("prizePlayTitle");
-        transform.transform.Find("HintPanel/Text").GetComponent<Text>().text = ZHLocalization.GetText("prizePlayAvailable");
-        transform.transform.Find("HintPanel/Text2").GetComponent<Text>().text = ZHLocalization.GetText("prizePlayHint");
-        transform.transform.Find("GetPanel/Title").GetComponent<Text>().text = ZHLocalization.GetText("prizePlayWin");
+        transform.Find("Title/Text").GetComponent<Text>().text = ZHLocalization.GetText("prizePlayTitle");
+        transform.Find("HintPanel/Text").GetComponent<Text>().text = ZHLocalization.GetText("prizePlayAvailable");
+        transform.Find("HintPanel/Text2").GetComponent<Text>().text = ZHLocalization.GetText("prizePlayHint");
+        transform.Find("GetPanel/Title").GetComponent<Text>().text = ZHLocalization.GetText("prizePlayWin");
     }
 
     void Start()

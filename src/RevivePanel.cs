@@ -48,8 +48,8 @@ public class RevivePanel : PanelBase
 
     private void Localization()
     {
-            transform.transform.Find("TitleText").GetComponent<Text>().text = ZHLocalization.GetText("reviveTitle");
-            transform.transform.Find("HintText").GetComponent<Text>().text = ZHLocalization.GetText("reviveHint");
+            transform.Find("TitleText").GetComponent<Text>().text = ZHLocalization.GetText("reviveTitle");
+            transform.Find("HintText").GetComponent<Text>().text = ZHLocalization.GetText("reviveHint");
             reviveBtn.transform.Find("Text").GetComponent<Text>().text = ZHLocalization.GetText("reviveButton");
     }
 

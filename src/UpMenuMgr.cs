@@ -21,8 +21,8 @@ public class UpMenuMgr : MonoBehaviour {
 		GameCoinContanier = transform.Find ("GameCoinContanier");
 		ScoreContanier = transform.Find ("ScoreContanier");
 
-		GameCoinContanierPos = GameCoinContanier.transform.localPosition;
-		ScoreContanierPos = ScoreContanier.transform.localPosition;
+		GameCoinContanierPos = GameCoinContanier.localPosition;
+		ScoreContanierPos = ScoreContanier.localPosition;
 
 		Localization ();
 	}
@@ -49,7 +49,7 @@ public class UpMenuMgr : MonoBehaviour {
 	}
 	void Localization()
 	{
-		ScoreContanier.transform.Find ("BestText").GetComponent<UnityEngine.UI.Text> ().text = ZHLocalization.GetText ("gameUI");
+		ScoreContanier.Find ("BestText").GetComponent<UnityEngine.UI.Text> ().text = ZHLocalization.GetText ("gameUI");
 	}
 	void GameInit()
 	{
