@@ -129,7 +129,7 @@ public class BonusCtrl : MonoBehaviour {
 	void HidePanel()
 	{
 		// The daily path returns to the main flow and recomputes the side panel; the reward path
-		// opens panel 3 and hands over the stored callback.
+		// brings the result panel back and hands over the stored callback.
 		if (rewardAct == null) {
 			SmallPanels.Instance.HideLeftInPanel ();
 			SmallPanels.Instance.ShowPanelLeftIn (PanelMgr.Instance.transform.Find ("MainPanel").GetComponent<MainPanel> ().CheckShowPanel (), () => {
@@ -137,7 +137,7 @@ public class BonusCtrl : MonoBehaviour {
 			});
 		} else {
 			SmallPanels.Instance.HideRightInPanel ();
-			SmallPanels.Instance.ShowPanelRightIn (3 , rewardAct);
+			SmallPanels.Instance.ShowPanelRightIn ((int)SmallPanels.PanelType.ResultPanel , rewardAct);
 		}
 	}
 

@@ -101,9 +101,9 @@ public class GetCoinCtrl : MonoBehaviour
             getBtn.transform.parent.Find("WatchAdsOff").gameObject.SetActive(true);
             getBtn.transform.Find("WatchAds").GetComponent<Image>().sprite = ImageLib.Instance.GetUIImg("WatchAdsOff");
 
-            // Adding this reward reaches 250 or more, so the panel hands over to the prize panel
+            // Adding this reward reaches the prize price, so the panel hands over to the prize panel
             // instead of offering another reward. For example, 230 coins plus 30 is 260.
-            if (ScoreMgr.Instance.totalCoinNum + coinNums[awardType] >= 250)
+            if (ScoreMgr.Instance.totalCoinNum + coinNums[awardType] >= GlobalData.Instance.prizePrice)
             {
                 // 切回去调用领赏面板
                 SmallPanels.Instance.HidePanel(() =>

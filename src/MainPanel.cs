@@ -82,9 +82,9 @@ public class MainPanel : PanelBase
 		float time = 0.2f;
 		Util.DoTweenHandle(mITweenType.MoveTo, Ease.OutBack,time, initPosArr [1], coinTrans.gameObject);
 
-		// When the daily bonus is ready (result 1) the buttons stay off-screen; ShowPlayBtn slides
-		// them in after the bonus card is flipped.
-		if (showIndex != 1) {
+		// When the daily bonus is ready the buttons stay off-screen; ShowPlayBtn slides them in
+		// after the bonus card is flipped.
+		if (showIndex != (int)SmallPanels.PanelType.BonusPanel) {
 			Util.DoTweenHandle (mITweenType.MoveTo, Ease.OutBack, time, initPosArr [2], setBtn.gameObject);
 			Util.DoTweenHandle (mITweenType.MoveTo, Ease.OutBack, time, initPosArr [3], playBtn.gameObject);
 			Util.DoTweenHandle (mITweenType.MoveTo, Ease.OutBack, time, initPosArr [4], changeBtn.gameObject);
@@ -101,19 +101,19 @@ public class MainPanel : PanelBase
 	}
 
 	/// <summary>
-	/// Checked in priority order: under 3 plays gives 0, bonus ready gives 1, 250 or more coins
-	/// gives 2. Then the first claimable shop entry, or a pending prize coin as index 3, opens the
-	/// coin panel and gives 6. Otherwise 2.
+	/// Checked in priority order: under 3 plays gives the title, bonus ready the daily bonus, coins
+	/// enough for the prize game the prize panel. Then the first claimable shop entry, or a pending prize coin as
+	/// index 3, opens the coin panel and gives it. Otherwise the prize panel.
 	/// </summary>
 	public int CheckShowPanel()
 	{
 		if (ScoreMgr.Instance.playTime < 3)
-			return 0;
+			return (int)SmallPanels.PanelType.TitleImg;
 		if (SmallPanels.Instance.GetBonusState()) {
-			return 1;		
+			return (int)SmallPanels.PanelType.BonusPanel;		
 		}
-		if (ScoreMgr.Instance.totalCoinNum >= 250) {
-			return 2;
+		if (ScoreMgr.Instance.totalCoinNum >= GlobalData.Instance.prizePrice) {
+			return (int)SmallPanels.PanelType.PrizePanel;
 		}
 
 		// Only the first true entry is used, and that call opens the coin panel as a side effect.
@@ -121,15 +121,15 @@ public class MainPanel : PanelBase
 		for (int i = 0; i < isEnables.Length; i++) {
 			if (isEnables [i]) {
 				SmallPanels.Instance.transform.Find ("CoinPanel").GetComponent<GetCoinCtrl> ().ShowPanel (i);
-				return 6;
+				return (int)SmallPanels.PanelType.CoinPanel;
 			}
 		}
 
 		if (SmallPanels.Instance.GetPanel (SmallPanels.PanelType.PrizePanel).GetComponent<PrizeCtrl> ().isShowCoin) {
 			SmallPanels.Instance.transform.Find ("CoinPanel").GetComponent<GetCoinCtrl> ().ShowPanel (3);
-			return 6;
+			return (int)SmallPanels.PanelType.CoinPanel;
 		}
-		return 2;
+		return (int)SmallPanels.PanelType.PrizePanel;
 	}
 
 	/// <summary>

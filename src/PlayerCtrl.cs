@@ -480,7 +480,7 @@ public class PlayerCtrl : MonoBehaviour
         else if (RevivePanel.reviveCount < 3)
         {
             //弹出复活界面
-            SmallPanels.Instance.ShowPanel(4);
+            SmallPanels.Instance.ShowPanel((int)SmallPanels.PanelType.RevivePanel);
         }
         else
         {

@@ -228,8 +228,7 @@ public class SmallPanels : MonoBehaviour
 
     public bool GetBonusState()
     {
-        // Index 1 is assumed to be BonusPanel; this breaks if the enum is reordered.
-        return panels[1].GetComponent<BonusCtrl>().getState();
+        return panels[(int)PanelType.BonusPanel].GetComponent<BonusCtrl>().getState();
     }
 
     // 小面板类型
