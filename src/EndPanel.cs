@@ -214,7 +214,7 @@ public class EndPanel : MonoBehaviour
     IEnumerator ShowEndScoreProgress(int value, int total, int target, bool isFull = false)
     {
         progressText.text = string.Format("{0}/{1}", total, target);
-        progressImage.fillAmount = (float)total / (float)target;
+        progressImage.fillAmount = (float)total / target;
         Debug.Log("isFull:" + isFull);
         yield return new WaitForSeconds(1);
         int step = 10;
@@ -233,7 +233,7 @@ public class EndPanel : MonoBehaviour
                 temp = value * i / step + total;
             }
             progressText.text = string.Format("{0}/{1}", temp, target);
-            progressImage.fillAmount = (float)temp / (float)target;
+            progressImage.fillAmount = (float)temp / target;
             // Waits one frame per step.
             yield return 1;
         }

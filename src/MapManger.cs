@@ -101,38 +101,24 @@ public class MapManger : MonoBehaviour
 
 
             // Types 4 to 6 are raft types that carry a move direction; type 4 spawns two pads, the
-            // first with direction 1 and the second with a random direction from 2 to 4.
+            // first moving left and right and the second with a random direction from 2 to 4.
             if (type < 4)
             {
                 CreateRandomPost(type);
             }
             else if (type == 4)
             {
-                int randam = 1;
-
-                CreateRandomPost(type, randam);
-
-                randam = Random.Range(2, 5);
-
- 
-
-                CreateRandomPost(type, randam);
-
+                CreateRandomPost(type, (int)PostRaft.MoveDirection.leftRight);
+                CreateRandomPost(type, Random.Range(2, 5));
             }
             else if (type == 5)
             {
-                int randam = Random.Range(1,5);
-
-                CreateRandomPost(type, randam);
-                
+                CreateRandomPost(type, Random.Range(1,5));
             }
             else if (type == 6)
             {
-                // Type 6 always uses move direction 5.
-                int randam = 5;
-
-                CreateRandomPost(type, randam);
-
+                // Type 6 always circles.
+                CreateRandomPost(type, (int)PostRaft.MoveDirection.circular);
             }
         }
 
@@ -330,7 +316,7 @@ public class MapManger : MonoBehaviour
         tmpPost.transform.localPosition = pos;
         // Pads shrink by 0.0066 per index, floored at 0.5 from index 76 on; the final scale is a
         // random value from 75% to 100% of that. At index 30 the range is 0.6255 to 0.834.
-        float randomScale = 1 - ((float)index * 0.0066f);
+        float randomScale = 1 - index * 0.0066f;
         if(randomScale < 0.5f)
         {
             randomScale = 0.5f;

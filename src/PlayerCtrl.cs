@@ -80,10 +80,6 @@ public class PlayerCtrl : MonoBehaviour
 
     Vector3 playerInitScale = Vector3.one;
 
-    public PlayerCtrl()
-    {
-    }
-
 	private void Awake()
 	{
 		Instance = this;

@@ -84,12 +84,11 @@ public class PrizePanel : PanelBase
                 prizeList.Add(i);
             }
         }
-        int a = 0;
         for (int i = 0; i < prizeArr.Length; i++)
         {
-            a = prizeList[UnityEngine.Random.Range(0, prizeList.Count)];
-            PlayerPrefs.SetInt("prizeType_" + i, a);
-            prizeList.Remove(a);
+            int prize = prizeList[UnityEngine.Random.Range(0, prizeList.Count)];
+            PlayerPrefs.SetInt("prizeType_" + i, prize);
+            prizeList.Remove(prize);
         }
     }
 
