@@ -88,7 +88,6 @@ public class EndPanel : MonoBehaviour
         newRecord.text = ZHLocalization.GetText("endNewBest");
         watchAdBtn1.transform.Find("SetBGSprite/Text").GetComponent<Text>().text = "25 " + ZHLocalization.GetText("coins");
         watchAdBtn2.transform.Find("SetBGSprite/Text").GetComponent<Text>().text = "50 " + ZHLocalization.GetText("coins");
-        newRecord.text = ZHLocalization.GetText("endNewBest");
     }
 
     void Start()
@@ -165,7 +164,7 @@ public class EndPanel : MonoBehaviour
 
     void ContinueBtnClick()
     {
-        Debug.Log("ChangeBtnClick");
+        Debug.Log("ContinueBtnClick");
         HidePanel();
         PanelMgr.Instance.ShowSwitchPanelMask();
     }

@@ -195,9 +195,9 @@ public class MapManger : MonoBehaviour
     /// </summary>
     int GetPostType(int postIndex)
     {
-        float gailv = Random.Range(0f, 1f);
+        float roll = Random.Range(0f, 1f);
 
-        float zongji = 0;
+        float total = 0;
 
   
         float[] mapData = GlobalData.Instance.GetMapData(postIndex);
@@ -206,11 +206,11 @@ public class MapManger : MonoBehaviour
             if(mapData[i] > 0)
             {
                 randomKey key = new randomKey();
-                key.zongji = zongji;
-                key.gailv = mapData[i];
-                zongji += mapData[i];
+                key.start = total;
+                key.weight = mapData[i];
+                total += mapData[i];
 
-                if (key.isContants(gailv))
+                if (key.Contains(roll))
                 {
                     return i;
                 }
@@ -372,11 +372,11 @@ public class MapManger : MonoBehaviour
 
     class randomKey
     {
-        public float zongji;
-        public float gailv;
-        public bool isContants(float value)
+        public float start;
+        public float weight;
+        public bool Contains(float value)
         {
-            if (value >= zongji && value < zongji + gailv)
+            if (value >= start && value < start + weight)
             {
                 return true;
             }
