@@ -31,6 +31,7 @@ public class SmallPanels : MonoBehaviour
             new Vector3(0, 600, 0),             // HintPanel
             new Vector3(0, 600, 0),             // CoinPanel
     };
+    private Vector3 leftInOffset = new Vector3(-600, 0, 0);       // 左右挤入时第二位置相对于第一位置的偏移
     private Action act;
 
     private Image hintPanelMask;
@@ -63,7 +64,7 @@ public class SmallPanels : MonoBehaviour
             initPosArr[i] = panels[i].localPosition;
             // The hide position already includes the start position.
             hidePosArr[i] = initPosArr[i] + hidePosOffsetArr[i];
-            hideLeftInPosArr[i] = initPosArr[i] + new Vector3(-600, 0, 0);
+            hideLeftInPosArr[i] = initPosArr[i] + leftInOffset;
         }
     }
 
@@ -152,7 +153,7 @@ public class SmallPanels : MonoBehaviour
     public void HideLeftInPanel(Transform trans = null)
     {
         // Moves away from the current position by the left-in offset, to the other side.
-        Vector3 hidePos = panels[curIndex].localPosition - (hideLeftInPosArr[curIndex] - initPosArr[curIndex]);
+        Vector3 hidePos = panels[curIndex].localPosition - leftInOffset;
         float duration = 0.8f;
         panels[curIndex].DOLocalMove(hidePos, duration).SetEase(Ease.OutCubic);
     }
@@ -162,7 +163,7 @@ public class SmallPanels : MonoBehaviour
     {
         curIndex = index;
         // 加到屏幕外
-        panels[curIndex].localPosition = initPosArr[curIndex] - (hideLeftInPosArr[curIndex] - initPosArr[curIndex]);
+        panels[curIndex].localPosition = initPosArr[curIndex] - leftInOffset;
         if (!panels[curIndex].gameObject.activeSelf)
         {
             panels[curIndex].gameObject.SetActive(true);
@@ -178,7 +179,7 @@ public class SmallPanels : MonoBehaviour
     // 隐藏当前面板，传入回调中切跳转到某个面板
     public void HideRightInPanel(Transform trans = null)
     {
-        Vector3 hidePos = panels[curIndex].localPosition + (hideLeftInPosArr[curIndex] - initPosArr[curIndex]);
+        Vector3 hidePos = panels[curIndex].localPosition + leftInOffset;
         float duration = 0.8f;
         panels[curIndex].DOLocalMove(hidePos, duration).SetEase(Ease.OutCubic);
     }
