@@ -102,8 +102,8 @@ public class MainPanel : PanelBase
 
 	/// <summary>
 	/// Checked in priority order: under 3 plays gives the title, bonus ready the daily bonus, coins
-	/// enough for the prize game the prize panel. Then the first claimable shop entry, or a pending prize coin as
-	/// index 3, opens the coin panel and gives it. Otherwise the prize panel.
+	/// enough for the prize game the prize panel. Then the first claimable shop entry, or a pending
+	/// prize coin as index 3, opens the coin panel and gives it. Otherwise the prize panel.
 	/// </summary>
 	public int CheckShowPanel()
 	{
