@@ -64,9 +64,7 @@ public class MainPanel : PanelBase
 
 	public void ShowPanel()
 	{
-		// Read once: CheckShowPanel may open the coin panel and roll a random number.
-		int showIndex = CheckShowPanel ();
-		SmallPanels.Instance.ShowPanel (showIndex);
+		SmallPanels.Instance.ShowPanel (CheckShowPanel());
 
 		transform.localPosition = Vector3.zero;
 
@@ -84,7 +82,7 @@ public class MainPanel : PanelBase
 
 		// When the daily bonus is ready the buttons stay off-screen; ShowPlayBtn slides them in
 		// after the bonus card is flipped.
-		if (showIndex != (int)SmallPanels.PanelType.BonusPanel) {
+		if (CheckShowPanel () != (int)SmallPanels.PanelType.BonusPanel) {
 			Util.DoTweenHandle (mITweenType.MoveTo, Ease.OutBack, time, initPosArr [2], setBtn.gameObject);
 			Util.DoTweenHandle (mITweenType.MoveTo, Ease.OutBack, time, initPosArr [3], playBtn.gameObject);
 			Util.DoTweenHandle (mITweenType.MoveTo, Ease.OutBack, time, initPosArr [4], changeBtn.gameObject);

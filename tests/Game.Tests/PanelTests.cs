@@ -160,6 +160,9 @@ public class PanelTests
             Assert.Equal(coins, ScoreMgr.Instance.totalCoinNum);
         }
         Assert.Equal("Coin Level", Harness.Text("SmallPanels/CoinPanel/Content/TitleText"));
+
+        Harness.Reload();
+        Assert.Equal("Coin Level", Harness.Text("SmallPanels/CoinPanel/Content/TitleText"));
         Assert.Equal("X100", Harness.Text("SmallPanels/CoinPanel/Content/CoinText"));
 
         Harness.Do("tap SmallPanels/CoinPanel/GetBtn");
